@@ -84,7 +84,7 @@ namespace ObneLin.UI.WebControls {
             return sys.resources.GetString(name, culture);
         }
 
-        public static string GetString(string name, object[] args) {
+        public static string GetString(string name, params object[] args) {
             return GetString(null, name, args);
         }
 

@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Windows.Forms.Design;
 using System.Xml;
-using ObneLin.UI.WebControls.UI;
 #endregion
 namespace ObneLin.UI.WebControls
 {
@@ -44,10 +43,10 @@ namespace ObneLin.UI.WebControls
             writer.Write("</colgroup>");
 
             #region 渲染顶部页码条
-            // A pager bar is rendered when f is set or AllowPaging is on, and only for the
+            // A pager bar is rendered when renderPagerHandler is set or AllowPaging is on, and only for the
             // matching PagerPosition. The top bar is one unit taller than PagerHeight and keeps
             // the same unit type, so 24px becomes 25px.
-            if ((this.f != null || this.AllowPaging) && (this.PagerPosition == PagerPosition.Top || this.PagerPosition == PagerPosition.TopAndBottom))
+            if ((this.renderPagerHandler != null || this.AllowPaging) && (this.PagerPosition == PagerPosition.Top || this.PagerPosition == PagerPosition.TopAndBottom))
             {
                 writer.Write("<tr height=\"" + (new Unit(this.PagerHeight.Value + 1, this.PagerHeight.Type)) + "\" id=\"" + base.ClientID + "_Pager\">");
                 writer.Write("<td  colspan=\"" + (this.HasFrozenCols() ? 2 : 1) + "\">");
@@ -176,7 +175,7 @@ namespace ObneLin.UI.WebControls
             #region 渲染页码条
             // The bottom pager uses PagerHeight exactly, with none of the extra unit the top pager
             // gets. Both bars share the id _Pager.
-            if ((this.f != null || this.AllowPaging) && (this.PagerPosition == PagerPosition.Bottom || this.PagerPosition == PagerPosition.TopAndBottom))
+            if ((this.renderPagerHandler != null || this.AllowPaging) && (this.PagerPosition == PagerPosition.Bottom || this.PagerPosition == PagerPosition.TopAndBottom))
             {
                 writer.Write("<tr height=\"" + this.PagerHeight + "\" id=\"" + base.ClientID + "_Pager\">");
                 writer.Write("<td  colspan=\"" + (this.HasFrozenCols() ? 2 : 1) + "\">");

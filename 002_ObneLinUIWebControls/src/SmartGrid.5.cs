@@ -11,7 +11,6 @@ using System.Web;
 using System.Web.UI; 
 using System.Web.UI.WebControls;
 using System.Xml;
-using Smart.Control;
 
 namespace ObneLin.UI.WebControls
 {

@@ -7,7 +7,6 @@ using System.Collections;
 using System.Text;
 using System.Data.Common;
 using System.Xml;
-using ObneLin.UI.WebControls.Util;
 
 namespace ObneLin.UI.WebControls
 {
@@ -473,7 +472,7 @@ namespace ObneLin.UI.WebControls
 						string csClassName = col.GetType().ToString();
 						switch (csClassName)
 						{
-							case "Ufida.T.EAP.WebControls.Grid.CheckBoxColumn":
+							case "ObneLin.UI.WebControls.CheckBoxColumn":
 								#region 处理checkBox
 								bool bReadOnly0 = col.ReadOnly;
 								if (strValue == string.Empty)

@@ -9,7 +9,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Xml;
-using ObneLin.UI.Resources;
 
 
 namespace ObneLin.UI.WebControls
@@ -352,11 +351,11 @@ namespace ObneLin.UI.WebControls
         {
             add
             {
-                b += value;
+                pageChangedHandler += value;
             }
             remove
             {
-                b -= value;
+                pageChangedHandler -= value;
             }
         }
 
@@ -366,9 +365,9 @@ namespace ObneLin.UI.WebControls
         /// <param name="e"></param>
         public virtual void OnPageIndexChanged(SmartGridPageChangedEventArgs e)
         {
-            if(b!=null)
+            if(pageChangedHandler!=null)
             {
-                b(this, e);
+                pageChangedHandler(this, e);
             }
         }
 
@@ -401,11 +400,11 @@ namespace ObneLin.UI.WebControls
         {
             add
             {
-                d += value;
+                sortHandler += value;
             }
             remove
             {
-                d -= value;
+                sortHandler -= value;
             }
         }
 
@@ -416,11 +415,11 @@ namespace ObneLin.UI.WebControls
         {
             add
             {
-                f += value;
+                renderPagerHandler += value;
             }
             remove
             {
-                f -= value;
+                renderPagerHandler -= value;
             }
         }
 
@@ -933,11 +932,11 @@ namespace ObneLin.UI.WebControls
             bool canceled = false;
             // A handler returning true suppresses the default links. The surrounding pager table
             // and cell are still written.
-            if (f != null) 
+            if (renderPagerHandler != null) 
             {
                 EventArgs e = new System.EventArgs();
                 
-                canceled = f(output, this, e);
+                canceled = renderPagerHandler(output, this, e);
             }
             if(!canceled) 
             {

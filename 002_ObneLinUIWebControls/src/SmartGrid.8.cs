@@ -1,4 +1,3 @@
-using Smart.Configurations;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,10 +39,10 @@ namespace ObneLin.UI.WebControls
 		#region Sort Events
 		public virtual void OnColumnSort(SmartGridSortEventArgs e)
 		{
-			if (d != null)
+			if (sortHandler != null)
 			{
 
-				d(this, e);
+				sortHandler(this, e);
 			}
 		}
 		#endregion
@@ -52,38 +51,38 @@ namespace ObneLin.UI.WebControls
 		{
 			add
 			{
-				SmartGridSearchEventHandler Current = g;
+				SmartGridSearchEventHandler Current = searchHandler;
 				SmartGridSearchEventHandler Saved;
 				do
 				{
 					Saved = Current;
 					SmartGridSearchEventHandler New = (SmartGridSearchEventHandler)Delegate.Combine(Saved, value);
 
-					Current = System.Threading.Interlocked.CompareExchange(ref g, New, Saved);
+					Current = System.Threading.Interlocked.CompareExchange(ref searchHandler, New, Saved);
 
 				} while ((object)Current != (object)Saved);
 			}
 
 			remove
 			{
-				SmartGridSearchEventHandler Current = g;
+				SmartGridSearchEventHandler Current = searchHandler;
 				SmartGridSearchEventHandler Saved;
 				do
 				{
 					Saved = Current;
 					SmartGridSearchEventHandler New = (SmartGridSearchEventHandler)Delegate.Remove(Saved, value);
 
-					Current = System.Threading.Interlocked.CompareExchange(ref g, New, Saved);
+					Current = System.Threading.Interlocked.CompareExchange(ref searchHandler, New, Saved);
 				} while ((object)Current != (object)Saved);
 			}
 		}
 
 		public virtual void OnSearch(SmartGridSearchEventArgs e)
 		{
-			if (g != null)
+			if (searchHandler != null)
 			{
 
-				g(this, e);
+				searchHandler(this, e);
 			}
 		}
 		#endregion
@@ -488,7 +487,7 @@ namespace ObneLin.UI.WebControls
 						//da:grdInfo:Search:TYPE:keyword
 						var searchType = values[1];
 						var keyword = values[2];
-						var args = new SmartGridSearchEventArgs(searchType, keyword);
+						var args = new SmartGridSearchEventArgs(keyword, searchType);
 
 						OnSearch(args);
 						break;

@@ -1,0 +1,46 @@
+using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Runtime.InteropServices;
+
+namespace ObneLin.UI.WebControls
+{
+	/// <summary>
+	/// Modal editor for a SmartGrid's Columns: opens SmartGridColumnCollectionEditorForm on the
+	/// collection being edited.
+	/// </summary>
+	internal class SmartGridColumnCollectionEditor : UITypeEditor
+	{
+		[ComVisible(false)]
+		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		{
+			if (context != null && context.Instance != null)
+			{
+				return UITypeEditorEditStyle.Modal;
+			}
+			return base.GetEditStyle(context);
+		}
+
+		/// <summary>
+		/// The dialog edits the collection in place, so the value returned is the same object.
+		/// </summary>
+		[ComVisible(false)]
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			if (context != null && context.Instance != null && provider != null && value is SmartGridColumnCollection)
+			{
+				SmartGridColumnCollectionEditorForm editorDlg = new SmartGridColumnCollectionEditorForm();
+				editorDlg.Columns = (SmartGridColumnCollection)value;
+				editorDlg.Context = context;
+				editorDlg.ShowDialog();
+			}
+			return value;
+		}
+
+		[ComVisible(false)]
+		public override bool GetPaintValueSupported(ITypeDescriptorContext context)
+		{
+			return false;
+		}
+	}
+}
