@@ -89,10 +89,13 @@ namespace SmartGrid.Tests
         public string Page;
         public string Html;
 
-        public Browser(string page)
+        public string Query;
+
+        public Browser(string page, string query = "")
         {
             Page = page;
-            Html = GridHost.Instance.Process(page, "", null);
+            Query = query;
+            Html = GridHost.Instance.Process(page, query, null);
         }
 
         /// <summary>
@@ -108,7 +111,7 @@ namespace SmartGrid.Tests
             StringBuilder body = new StringBuilder();
             foreach (string name in form)
                 body.Append(name + "=" + HttpUtility.UrlEncode(form[name]) + "&");
-            Html = GridHost.Instance.Process(Page, "", body.ToString());
+            Html = GridHost.Instance.Process(Page, Query, body.ToString());
             return Html;
         }
     }

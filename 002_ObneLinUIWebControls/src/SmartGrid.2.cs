@@ -839,9 +839,10 @@ namespace ObneLin.UI.WebControls
             if (!this.Visible)
             {
                 //配合 当不可见时，但Grid需要生成客户端脚本时
+                stateclientData = GetDataXml();
+                // GetDataXml builds elO, the originals of the modified rows, so it is read after.
                 if (elO != null)
                     stateextraHead = elO.OuterXml;
-                stateclientData = GetDataXml();
             }
 
             return new object[] {
@@ -967,6 +968,8 @@ namespace ObneLin.UI.WebControls
 
                     if (states[6] != null)
                     {
+                        // A document of its own, so elO keeps the originals loaded above.
+                        xmldoc = new XmlDocument();
                         xmldoc.LoadXml(states[6].ToString());
                         ParseDataFromClient(xmldoc);
                     }

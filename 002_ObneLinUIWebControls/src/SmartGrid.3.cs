@@ -798,6 +798,8 @@ namespace ObneLin.UI.WebControls
             }
             writer.Write("<td nowrap valign=\"top\">");
             this.RenderContentHtml(writer);
+            if (this.TotalRowVisible)
+                this.RenderContentSumHtml2Excel(writer);
             // The column control data is written inside the same cell as the content, after it, so
             // it travels with the exported table.
             RenderColumnControlXML(writer);

@@ -840,7 +840,9 @@ namespace ObneLin.UI.WebControls
             elRecord.SetAttribute("rowNo", i.ToString());
             elRecord.SetAttribute("RowState", r.RowState.ToString());
             
-            if(!smartCreated) 
+            // A fresh document starts with the first row, so the originals of every modified row
+            // of the page are kept.
+            if(!smartCreated && i == 0) 
             {
                 elO = null;
             }

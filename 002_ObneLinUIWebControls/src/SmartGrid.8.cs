@@ -230,7 +230,7 @@ namespace ObneLin.UI.WebControls
 
 					if ((Type)Row["DataType"] == typeof(String))	col.MaxLength = (int)Row["ColumnSize"];
 			
-					if (Row["NumericPrecision"] != null ) col.Precision = (short)Row["NumericPrecision"];
+					if (!(Row["NumericPrecision"] is DBNull)) col.Precision = (short)Row["NumericPrecision"];
 
 
 					if (! (bool)Row["AllowDBNull"] && !(bool)Row["IsAutoIncrement"] && !(bool)Row["IsUnique"]) 
@@ -389,10 +389,10 @@ namespace ObneLin.UI.WebControls
 					k +="(" + df+ "='" + ele.GetAttribute(df).Replace("'", "''") + "') ";
 				}
 				DataRow[] rows = t.Select(k);
-				row = rows[0];
+				row = rows.Length > 0 ? rows[0] : null;
 			} else {
 				int rowNo = int.Parse(ele.GetAttribute("rowNo"));
-				row = t.Rows[rowNo];
+				row = rowNo < t.Rows.Count ? t.Rows[rowNo] : null;
 			}
 			return row;
 		}

@@ -81,13 +81,12 @@ namespace ObneLin.UI.WebControls
                 XmlElement serverRowEl = xel;
                 // For a Modified row, the first pass reads the server's copy with the same rowNo
                 // from elO. Those server values become the row's original version, and the posted
-                // values are applied after AcceptChanges. Without elO, the posted element serves
-                // as both versions, so no change is recorded.
+                // values are applied after AcceptChanges. Without elO, or without that rowNo in it,
+                // the posted element serves as both versions, so no change is recorded.
                 if (rowState == "Modified" && elO != null)
                 {
                     //得到未修改前的元素，用于恢复那些界面上没有作任何更改但从服务器传过来已修改的字段
                     string rowNo = xel.GetAttribute("rowNo");
-                    serverRowEl = null;
                     foreach (XmlNode node in elO.ChildNodes)
                     {
                         XmlElement candidate = node as XmlElement;
