@@ -140,7 +140,7 @@ namespace SmartGrid.Tests
         public void PagerIsPlacedAsSetAndAHandlerCanReplaceIt()
         {
             string html = new Browser("Grid.aspx", "case=pager&pos=Top").Html;
-            Assert.Equal(1, Regex.Matches(html, "Page 1 of 2").Count);
+            Assert.Single(Regex.Matches(html, "Page 1 of 2"));
             Assert.True(html.IndexOf("Page 1 of 2") < html.IndexOf("Grid1_Content"));
             html = new Browser("Grid.aspx", "case=pager&pos=Bottom").Html;
             Assert.True(html.IndexOf("Page 1 of 2") > html.IndexOf("Grid1_Content"));
@@ -169,8 +169,8 @@ namespace SmartGrid.Tests
         {
             string html = new Browser("Grid.aspx", "case=twice").Html;
             Assert.Contains("Grid2_data", html);
-            Assert.Equal(1, Regex.Matches(html, "var SG_NUMLIST=").Count);
-            Assert.Equal(1, Regex.Matches(html, "var SG_ConfirmDelete").Count);
+            Assert.Single(Regex.Matches(html, "var SG_NUMLIST="));
+            Assert.Single(Regex.Matches(html, "var SG_ConfirmDelete"));
         }
 
         [Fact]
@@ -185,6 +185,18 @@ namespace SmartGrid.Tests
             Assert.Throws<ArgumentOutOfRangeException>(() => grid.CurrentPageIndex = -1);
             Assert.Throws<ArgumentOutOfRangeException>(() => grid.RowHeight = new System.Web.UI.WebControls.Unit(-1));
             Assert.Throws<ArgumentOutOfRangeException>(() => grid.PagerHeight = new System.Web.UI.WebControls.Unit(-1));
+        }
+    
+        [Fact]
+        public void DefaultStyleSheetIsLinkedOnceUnlessTurnedOff()
+        {
+            string html = new Browser("Grid.aspx", "case=twice").Html;
+            MatchCollection links = Regex.Matches(html, "<link rel=\"stylesheet\" type=\"text/css\" href=\"/WebResource.axd\\?([^\"]+)\" />");
+            Assert.Single(links);
+            string css = GridHost.Instance.Process("WebResource.axd", HttpUtility.HtmlDecode(links[0].Groups[1].Value), null);
+            Assert.Contains(".smartGrid { BORDER: #aca899 1px solid;}", css);
+
+            Assert.DoesNotContain("rel=\"stylesheet\"", new Browser("Grid.aspx", "case=nocss").Html);
         }
     }
 }

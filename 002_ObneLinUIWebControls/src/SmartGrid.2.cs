@@ -757,6 +757,12 @@ namespace ObneLin.UI.WebControls
         {
             base.OnPreRender(e);
 
+            // The default style sheet is linked once per page; CssPath, when set, names its folder.
+            if (this.Page != null && UsingDefaultStyleFile && !Page.IsClientScriptBlockRegistered("SmartGridCss"))
+            {
+                Page.RegisterClientScriptBlock("SmartGridCss", "<link rel=\"stylesheet\" type=\"text/css\" href=\"" + WebResHelper.GetUrl(this, "SmartGrid.css", ResType.Css) + "\" />");
+            }
+
             // The submit statement calls the client object's prepareData with ContainerID. If
             // prepareData exists and returns false, the submit is cancelled and
             // window.SubmitStatement is set to false. The typeof check lets the form submit when

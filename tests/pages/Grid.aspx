@@ -59,6 +59,7 @@
             Grid1.OnRenderingPager += delegate(HtmlTextWriter output, object s, EventArgs a) { output.Write("CUSTOM PAGER"); return true; };
         if (Request.QueryString["pos"] != null)
             Grid1.PagerPosition = (PagerPosition)Enum.Parse(typeof(PagerPosition), Request.QueryString["pos"]);
+        if (Case == "nocss") Grid1.UsingDefaultStyleFile = false;
         if (Case == "edit") { Grid1.DataSource = Table(); Grid1.DataKeyField = "id"; Grid1.ReadOnly = false; }
         if (Case == "editrow") { Grid1.DataSource = Table(); Grid1.ReadOnly = false; }
     }
