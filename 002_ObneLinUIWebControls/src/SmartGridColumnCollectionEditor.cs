@@ -1,26 +1,15 @@
 using System;
 using System.ComponentModel;
-using System.Drawing.Design;
 using System.Runtime.InteropServices;
 
 namespace ObneLin.UI.WebControls
 {
 	/// <summary>
-	/// Modal editor for a SmartGrid's Columns: opens SmartGridColumnCollectionEditorForm on the
-	/// collection being edited.
+	/// Modal editor for a SmartGrid's Columns: like SmartGridFrozenColumnCollectionEditor, it
+	/// opens SmartGridColumnCollectionEditorForm, here on the collection being edited.
 	/// </summary>
-	internal class SmartGridColumnCollectionEditor : UITypeEditor
+	internal class SmartGridColumnCollectionEditor : SmartGridFrozenColumnCollectionEditor
 	{
-		[ComVisible(false)]
-		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-		{
-			if (context != null && context.Instance != null)
-			{
-				return UITypeEditorEditStyle.Modal;
-			}
-			return base.GetEditStyle(context);
-		}
-
 		/// <summary>
 		/// The dialog edits the collection in place, so the value returned is the same object.
 		/// </summary>
@@ -35,12 +24,6 @@ namespace ObneLin.UI.WebControls
 				editorDlg.ShowDialog();
 			}
 			return value;
-		}
-
-		[ComVisible(false)]
-		public override bool GetPaintValueSupported(ITypeDescriptorContext context)
-		{
-			return false;
 		}
 	}
 }
