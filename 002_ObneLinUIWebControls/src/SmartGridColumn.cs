@@ -28,11 +28,6 @@ namespace ObneLin.UI.WebControls
             HeaderText = headerText;
         }
 
-        protected StateBag ViewState
-        {
-            get { return viewState; }
-        }
-
         private T Get<T>(string key, T defaultValue)
         {
             object o = viewState[key];
@@ -186,11 +181,6 @@ namespace ObneLin.UI.WebControls
         protected bool HasOwnEditor
         {
             get { return ControlEditor != null || HtmlEditor.Length > 0; }
-        }
-
-        public override string ToString()
-        {
-            return HeaderText.Length > 0 ? HeaderText : ColumnName;
         }
 
         #region IStateManager
