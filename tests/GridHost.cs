@@ -18,6 +18,8 @@ namespace SmartGrid.Tests
         {
             get
             {
+                // Test classes run in parallel; one host, so view state posted back is validated by the host that wrote it.
+                lock (typeof(GridHost))
                 if (host == null)
                 {
                     string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
