@@ -95,6 +95,8 @@ namespace SmartGrid.Tests
             string cols = string.Join(" ", Regex.Matches(state.Html, "<col width=\"([^\"]*)\"  IsMergeColumn=\"False\" AS=\"True\" align=\"\\w+\" A=\"(\\w+)\" T=\"(\\w*)\"[^>]*?(display:none)?\"? C=").Cast<Match>()
                 .Select(m => m.Groups[2].Value + ":" + m.Groups[3].Value + ":" + m.Groups[1].Value + m.Groups[4].Value));
             Assert.Equal("id::display:none name:Who: amount::77px", cols);
+            Assert.Contains("IsMergeColumn=\"True\" align=\"center\" A=\"id\"", state.Html);
+            Assert.Contains("class=\"headerCellStyle\">Code</TD>", state.Html);
 
             Browser hidden = new Browser("Grid.aspx", "case=hidden");
             Assert.DoesNotContain("Grid1_data", hidden.Html);

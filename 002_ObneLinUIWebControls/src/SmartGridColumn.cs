@@ -183,6 +183,14 @@ namespace ObneLin.UI.WebControls
             get { return ControlEditor != null || HtmlEditor.Length > 0; }
         }
 
+        /// <summary>
+        /// Marks every setting as changed, so the next SaveViewState saves them all.
+        /// </summary>
+        internal void SetDirty()
+        {
+            viewState.SetDirty(true);
+        }
+
         #region IStateManager
         bool IStateManager.IsTrackingViewState
         {

@@ -36,6 +36,7 @@ namespace ObneLin.UI.WebControls
 
         /// <summary>
         /// Inserts the column at index (-1 appends). A column already in the collection is moved.
+        /// A column added while the collection tracks has all its settings saved.
         /// </summary>
         public void AddAt(int index, SmartGridColumn column)
         {
@@ -45,7 +46,10 @@ namespace ObneLin.UI.WebControls
             else
                 columns.Insert(index, column);
             if (isTracking)
+            {
                 ((IStateManager)column).TrackViewState();
+                column.SetDirty();
+            }
             if (owner != null)
                 owner.OnColumnsChanged();
         }

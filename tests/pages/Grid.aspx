@@ -53,6 +53,9 @@
                 Grid1.Columns[1].HeaderText = "Who";
                 Grid1.Columns[2].Width = new Unit(77);
                 Grid1.Columns[0].Visible = false;
+                TextBoxColumn code = new TextBoxColumn("id", "Code");
+                code.IsMergeColumn = true;
+                Grid1.FrozenColumns.Add(code);
             }
         };
         if (Request.QueryString["custom"] != null)
