@@ -51,6 +51,24 @@ namespace SmartGrid.Tests
             Assert.Equal(2, grid.Columns.Count);
             Assert.Equal("Column2", grid.Columns[0].ColumnName);
             Assert.Equal("b", grid.Columns[1].ColumnName);
+
+            // Cancel drops an edit made in the property grid; a selection left with no focused item is shown.
+            using (Form form = (Form)Activator.CreateInstance(formType, true))
+            {
+                formType.GetProperty("Columns").SetValue(form, grid.Columns);
+                form.Show();
+                Application.DoEvents();
+                PropertyGrid properties = (PropertyGrid)formType.GetField("PropertyGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                ((SmartGridColumn)properties.SelectedObject).HeaderText = "Changed";
+                ListView list = (ListView)formType.GetField("ListView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                list.Items[1].Selected = true;
+                list.FocusedItem.Focused = false;
+                list.Items[0].Selected = false;
+                Application.DoEvents();
+                Assert.Same(list.Items[1].Tag, properties.SelectedObject);
+                Click(form, "btnCancel");
+            }
+            Assert.Equal("Column2", grid.Columns[0].HeaderText);
         }
     }
 }

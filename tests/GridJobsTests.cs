@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using ObneLin.UI.WebControls;
@@ -103,6 +102,7 @@ namespace SmartGrid.Tests
             hidden.Post("Save", "Save");
             Assert.Contains("name=\"Bobby\" amount=\"-3\" rowNo=\"1\" RowState=\"Modified\"", Island(hidden.Html, "data"));
             Assert.Contains("name=&quot;Bob&quot;", Regex.Match(hidden.Html, "name=\"Grid1_m\"[^>]*").Value);
+            Assert.Contains("name=&quot;Ann&quot;", Regex.Match(hidden.Html, "name=\"Grid1_m\"[^>]*").Value);
         }
 
         [Fact]
@@ -159,7 +159,7 @@ namespace SmartGrid.Tests
 
             html = new Browser("Grid.aspx", "case=export").Post("Export", "Export");
             Assert.Matches("Content-Disposition: attachment;filename=[0-9a-f-]{36}\\.xls", html);
-            string body = Encoding.UTF7.GetString(Encoding.UTF8.GetBytes(html.Substring(html.IndexOf("\n\n") + 2)));
+            string body = html.Substring(html.IndexOf("\n\n") + 2);
             Assert.Contains("<NOBR>name</NOBR>", body);
             Assert.DoesNotContain("<NOBR>id</NOBR>", body);
             Assert.Contains("<NOBR>Bob</NOBR>", body);

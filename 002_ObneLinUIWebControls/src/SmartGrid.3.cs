@@ -266,11 +266,11 @@ namespace ObneLin.UI.WebControls
                 foreach (string item in extendAttributes.Keys)
                 {
                     object v = extendAttributes[item];
-                    // Strings and enums become single-quoted literals with inner quotes escaped,
-                    // booleans become lower-case true or false, and other values such as numbers
-                    // go in through ToString. For example, keys a="x'y" and b=true give
-                    // {'a':'x\'y','b':true}.
-                    if (v != null && (v is string || v is Enum)) v = "'" + v.ToString().Replace("'", "\\'") + "'";
+                    // Strings and enums become single-quoted literals with backslashes and inner
+                    // quotes escaped, booleans become lower-case true or false, and other values
+                    // such as numbers go in through ToString. For example, keys a="x'y" and
+                    // b=true give {'a':'x\'y','b':true}.
+                    if (v != null && (v is string || v is Enum)) v = "'" + v.ToString().Replace("\\", "\\\\").Replace("'", "\\'") + "'";
                     else if (v is bool) v = v.ToString().ToLower();
                     else if (v == null) continue;
                     if (!first) sb.Append(",");
@@ -734,16 +734,15 @@ namespace ObneLin.UI.WebControls
                 // passing "report.xls" gets "report.xls.xls".
                 file = Guid.NewGuid().ToString();
             }
-            // The charset header names GB2312 while the body is encoded as UTF-7 on the next
-            // lines; a change to either one changes what the spreadsheet program sees, so they are
-            // set together.
+            // The charset header and the body's encoding on the next lines both name GB2312; a
+            // change to either one changes what the spreadsheet program sees, so they are set
+            // together.
             this.Page.Response.Charset = "GB2312";
             // The file name is joined into the header as it stands, so a name holding spaces,
             // semicolons or non-ASCII characters reaches the browser unquoted and unencoded.
             this.Page.Response.AppendHeader("Content-Disposition", "attachment;filename=" + file + ".xls");
-            // The body is written through this encoding, so every character of the rendered table
-            // goes out in UTF-7 regardless of the charset named above.
-            this.Page.Response.ContentEncoding = System.Text.Encoding.GetEncoding("utf-7");
+            // The body is written through this encoding, the charset named above.
+            this.Page.Response.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
             this.Page.Response.ContentType = "application/ms-excel";
             StringWriter sw = new StringWriter();
             HtmlTextWriter hw = new HtmlTextWriter(sw);

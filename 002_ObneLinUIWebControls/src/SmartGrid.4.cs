@@ -516,7 +516,7 @@ namespace ObneLin.UI.WebControls
             // The HTML 4.01 flag is read once from the "html4" request value and then cached for
             // this control.
             if (!isHTML401.HasValue)
-                isHTML401 = System.Web.HttpContext.Current.Request != null && System.Web.HttpContext.Current.Request["html4"] == "1";
+                isHTML401 = System.Web.HttpContext.Current != null && System.Web.HttpContext.Current.Request != null && System.Web.HttpContext.Current.Request["html4"] == "1";
 
 			// Inline display:none is returned only in HTML 4.01 mode, and only for hidden columns.
 			// Every other case gets an empty string.
@@ -558,7 +558,7 @@ namespace ObneLin.UI.WebControls
                 output.Write("<col width=\"" + col.Width + "\"  IsMergeColumn=\"" + col.IsMergeColumn + "\""
                     + (col.IsGroupColumn ? " IsGroupColumn=\"" + col.IsGroupColumn + "\"" : string.Empty) 
                     + ( string.IsNullOrEmpty(col.BooleanText) ? string.Empty : "BT=\"" + col.BooleanText + "\" " )
-                    + " AS=\"" + col.AllowSorting + "\" align=\"" + col.HorizontalAlign.ToString().ToLower() + "\" A=\"" + col.ColumnName + "\" T=\"" + HttpContext.Current.Server.HtmlEncode(col.HeaderText)
+                    + " AS=\"" + col.AllowSorting + "\" align=\"" + col.HorizontalAlign.ToString().ToLower() + "\" A=\"" + col.ColumnName + "\" T=\"" + HttpUtility.HtmlEncode(col.HeaderText)
                     + "\" B=" + TypeConvert2(col.DataType)
                     + (col.Sizeable ? " R=true" : string.Empty) + ((col.SortDirection != SortDirection.None) ? (" S=" + (col.SortDirection == SortDirection.Asc ? "ASC" : "DESC")) : string.Empty)
                     + visibleStr + " C=\"" + col.Scale + "\" " 

@@ -351,7 +351,7 @@ namespace ObneLin.UI.WebControls
 							}
 							else
 							{
-								dataText = (HttpContext.Current.Server.HtmlEncode(dataText));
+								dataText = (HttpUtility.HtmlEncode(dataText));
 							}
 							output.Write(dataText);
 						}
@@ -640,8 +640,8 @@ namespace ObneLin.UI.WebControls
 					decimal d = decimal.Parse(val);
 					d = decimal.Round(d, (int)col.Scale, MidpointRounding.AwayFromZero);
 					// Values are reformatted only for zero or a positive scale; scale 2 turns
-					// 3.456 into "3.46", and with scale 0 a nonzero value keeps the rounded
-					// decimal's default form.
+					// 3.456 into "3.46", and with scale 0, the scale of a column that was never
+					// given one, a nonzero value keeps its text as given.
 					if (d == 0 || col.Scale > 0)
 					{
 						// The invariant-style NumberFormatInfo gives "." as the decimal separator

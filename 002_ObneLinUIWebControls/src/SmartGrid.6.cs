@@ -405,7 +405,7 @@ namespace ObneLin.UI.WebControls
 					// the display text.
 					if (string.Compare(col.DataType, "System.String", true) != 0)
 					{
-						output.Write(" value=\"" + this.Page.Server.HtmlEncode(strValue) + "\"");
+						output.Write(" value=\"" + HttpUtility.HtmlEncode(strValue) + "\"");
 					}
 					output.Write(nncEnableString);
 					Nullable<bool> bAllowNull = this.getCellAllowNull(number, col.ColumnName);
@@ -529,11 +529,13 @@ namespace ObneLin.UI.WebControls
 							case "Ufida.T.EAP.WebControls.Grid.LinkColumn":
 								#region 处理Link
 								col.Value = strValue;
-								// Link cells are only set read-only here and are never reset, so
-								// the state stays on the shared column for later rows.
+								// A disabled cell renders its link read-only. The column is shared
+								// by every row, so its ReadOnly is restored after rendering.
+								bool bReadOnly1 = col.ReadOnly;
 								if (bEnabled001.HasValue == true && bEnabled001.Value == false)
 									col.ReadOnly = true;
 								col.Render(output);
+								col.ReadOnly = bReadOnly1;
 								break;
 								#endregion
 							default:
@@ -624,23 +626,23 @@ namespace ObneLin.UI.WebControls
 									}
 									if (decValue < 0)
 									{
-										strValue = HttpContext.Current.Server.HtmlEncode(strValue).Replace("-", string.Empty).Replace(",", string.Empty);
+										strValue = HttpUtility.HtmlEncode(strValue).Replace("-", string.Empty).Replace(",", string.Empty);
 									}
 									else
-										strValue = HttpContext.Current.Server.HtmlEncode(strValue).Replace(",", string.Empty);
+										strValue = HttpUtility.HtmlEncode(strValue).Replace(",", string.Empty);
 								}
 								#endregion
 							}
 							else if (!string.IsNullOrEmpty(col.BooleanText))
 							{
 								#region 正负值替换显示
-								strValue = HttpContext.Current.Server.HtmlEncode(col.GetBooleanText(strValue));
+								strValue = HttpUtility.HtmlEncode(col.GetBooleanText(strValue));
 								#endregion
 							}
 							else
 							{
 								//没有格式化的数值
-								strValue = HttpContext.Current.Server.HtmlEncode(strValue);
+								strValue = HttpUtility.HtmlEncode(strValue);
 								if (strValue + string.Empty != string.Empty)
 								{
 									// Spaces become &nbsp; so runs of spaces are not collapsed in

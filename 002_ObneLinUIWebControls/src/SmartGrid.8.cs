@@ -839,7 +839,7 @@ namespace ObneLin.UI.WebControls
 				DataRow row = dt.NewRow();
 
 				XmlElement el2 = el1;
-                        if(elO != null) el2 = (XmlElement)elO.SelectSingleNode("*[@rowNo='" + el1.GetAttribute("rowNo") + "']");
+                        if(elO != null) el2 = (XmlElement)elO.SelectSingleNode("*[@rowNo='" + el1.GetAttribute("rowNo") + "']") ?? el1;
 			
 				foreach(DataColumn c in cols) {
 					XmlAttribute attr = el2.Attributes[c.ColumnName];
@@ -887,7 +887,6 @@ namespace ObneLin.UI.WebControls
 				if (attr != null) { 
 					ar.Add(row);
 				}
-				ar.Add(row);
 			}
 
 			unChanges = el.SelectNodes("*[@RowState='Added']");
@@ -910,8 +909,6 @@ namespace ObneLin.UI.WebControls
 				if (attr != null) { 
 					ar.Add(row);
 				}
-
-				ar.Add(row);
 
 				dt.Rows.Add(row);
 

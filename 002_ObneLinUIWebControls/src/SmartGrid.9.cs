@@ -142,8 +142,9 @@ namespace ObneLin.UI.WebControls
                         }
                         XmlAttribute attHideCol = docHideValues.FirstChild.Attributes[att.Name];
                         // Existing hidden values are overwritten with the posted value. New
-                        // entries are never created for rowNo or RowState.
-                        if (attHideCol == null && att.Name != "rowNo" && att.Name != "RowState")
+                        // entries are never created for rowNo, RowState, HideValues itself or
+                        // the selection marker.
+                        if (attHideCol == null && att.Name != "rowNo" && att.Name != "RowState" && att.Name != "HideValues" && att.Name != "smartgrid_sel")
                         {
                             attHideCol = docHideValues.CreateAttribute(att.Name);
                             docHideValues.FirstChild.Attributes.Append(attHideCol);
@@ -279,7 +280,7 @@ namespace ObneLin.UI.WebControls
                             docHideValues.LoadXml("<row />");
                         }
                         XmlAttribute attHideCol = docHideValues.FirstChild.Attributes[att.Name];
-                        if (attHideCol == null && att.Name != "rowNo" && att.Name != "RowState")
+                        if (attHideCol == null && att.Name != "rowNo" && att.Name != "RowState" && att.Name != "HideValues" && att.Name != "smartgrid_sel")
                         {
                             attHideCol = docHideValues.CreateAttribute(att.Name);
                             docHideValues.FirstChild.Attributes.Append(attHideCol);

@@ -191,6 +191,17 @@ namespace ObneLin.UI.WebControls
             viewState.SetDirty(true);
         }
 
+        /// <summary>
+        /// A new column of the same type holding the same settings.
+        /// </summary>
+        internal SmartGridColumn Copy()
+        {
+            SmartGridColumn copy = (SmartGridColumn)Activator.CreateInstance(GetType());
+            foreach (string key in viewState.Keys)
+                copy.viewState[key] = viewState[key];
+            return copy;
+        }
+
         #region IStateManager
         bool IStateManager.IsTrackingViewState
         {

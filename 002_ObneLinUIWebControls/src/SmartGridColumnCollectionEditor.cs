@@ -22,6 +22,7 @@ namespace ObneLin.UI.WebControls
 				editorDlg.Columns = (SmartGridColumnCollection)value;
 				editorDlg.Context = context;
 				editorDlg.ShowDialog();
+				editorDlg.Dispose();
 			}
 			return value;
 		}

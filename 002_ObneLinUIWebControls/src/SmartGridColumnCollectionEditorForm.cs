@@ -364,7 +364,7 @@ namespace ObneLin.UI.WebControls
 
 			for(int i = 0; i < this.ListView.Items.Count; i++)
 			{
-				this.Columns.Add((SmartGridColumn)this.ListView.Items[i].Tag);
+				this.Columns.Add(((SmartGridColumn)this.ListView.Items[i].Tag).Copy());
 			}
 		}
 
@@ -406,11 +406,11 @@ namespace ObneLin.UI.WebControls
 			this.PropertyGrid.SelectedObject = col;
 			this.lblProp.Text = col.HeaderText + "_" + this.propText;
 			this.btnRemove.Enabled = (col != null) ? true : false;
-			// Moving is only allowed for a single selection that is not already at the edge. This
-			// line reads FocusedItem.Index, which assumes a focused item exists.
-			this.btnMoveUp.Enabled = (this.ListView.SelectedItems.Count == 1 &&
+			// Moving is only allowed for a single selection that is not already at the edge, and
+			// only with a focused item, the one the move buttons take.
+			this.btnMoveUp.Enabled = (this.ListView.SelectedItems.Count == 1 && this.ListView.FocusedItem != null &&
 				this.ListView.FocusedItem.Index != 0) ? true : false;
-			this.btnMoveDown.Enabled = (this.ListView.SelectedItems.Count == 1 &&
+			this.btnMoveDown.Enabled = (this.ListView.SelectedItems.Count == 1 && this.ListView.FocusedItem != null &&
 				this.ListView.FocusedItem.Index != this.ListView.Items.Count - 1) ? true : false;
 		}
 		#endregion
@@ -623,7 +623,7 @@ namespace ObneLin.UI.WebControls
 				}
 				// The name sub-item is drawn in gray text on the window background.
 				item.SubItems.Add(colmnname,SystemColors.GrayText,SystemColors.Window,this.ListView.Font);
-				item.Tag = column;
+				item.Tag = column.Copy();
 				this.ListView.Items.Add(item);
 				i++;
 			}

@@ -50,6 +50,8 @@ namespace ObneLin.UI.WebControls
 			try
 			{
 				origVisible = grid.Visible;
+				needsStatusBar = grid.StatusBarVisible;
+				needsTotalRow = grid.TotalRowVisible;
 				// A hidden grid renders nothing, so it is forced visible for the preview only.
 				if (!origVisible)
 				{
@@ -82,8 +84,6 @@ namespace ObneLin.UI.WebControls
 					grid.DataSource = doc.DocumentElement;
 				}
 
-				needsStatusBar = grid.StatusBarVisible;
-				needsTotalRow = grid.TotalRowVisible;
 				// The status bar and total row are hidden during preview and their original values
 				// restored in finally.
 				grid.StatusBarVisible = false;

@@ -62,6 +62,7 @@ namespace ObneLin.UI.WebControls
 					// the change.
 					editorDlg.Context = context;
                     editorDlg.ShowDialog();
+                    editorDlg.Dispose();
 					
 				}
 				

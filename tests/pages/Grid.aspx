@@ -101,6 +101,7 @@
             case "hidden":
                 DataTable t = Table();
                 Grid1.DataSource = t;
+                t.Rows[0]["name"] = "Annie";
                 t.Rows[1]["name"] = "Bobby";
                 Grid1.ReadOnly = false;
                 Grid1.Visible = false;
