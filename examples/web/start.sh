@@ -6,7 +6,7 @@ here=$(cd "$(dirname "$0")" && pwd)
 port=${PORT:-8080}
 fcgi=${FCGI_PORT:-9001}
 run=$(mktemp -d)
-dotnet build "$here/../../002_ObneLinUIWebControls" -c Release -o "$run/build" >"$run/build.log" || { cat "$run/build.log"; exit 1; }
+dotnet build "$here/../../ObneLin.UI.WebControls" -c Release -o "$run/build" >"$run/build.log" || { cat "$run/build.log"; exit 1; }
 mkdir -p "$here/bin"
 cp "$run/build/ObneLin.UI.WebControls.dll" "$here/bin/"
 cat >"$run/nginx.conf" <<CONF
