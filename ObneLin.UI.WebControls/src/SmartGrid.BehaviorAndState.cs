@@ -817,7 +817,7 @@ namespace ObneLin.UI.WebControls
 
         /// <summary>
         /// The array layout is baseState, column keys, frozen column keys, column state, frozen
-        /// column state, extra head XML, client data XML. LoadViewState reads it by these fixed
+        /// column state, original rows XML, client data XML. LoadViewState reads it by these fixed
         /// indexes, so both methods must change together.
         /// </summary>
         protected override object SaveViewState()
@@ -838,7 +838,7 @@ namespace ObneLin.UI.WebControls
             object statesState = (Columns != null ? ((IStateManager)Columns).SaveViewState() : null);
             object frozenStatesState = (FrozenColumns != null ? ((IStateManager)FrozenColumns).SaveViewState() : null);
 
-            object stateextraHead = null;
+            object stateOriginalRows = null;
             object stateclientData = null;
             // An invisible grid keeps its header XML and row data in view state, so the data
             // survives postbacks without a client round trip.
@@ -846,16 +846,16 @@ namespace ObneLin.UI.WebControls
             {
                 //配合 当不可见时，但Grid需要生成客户端脚本时
                 stateclientData = GetDataXml();
-                // GetDataXml builds elO, the originals of the modified rows, so it is read after.
-                if (elO != null)
-                    stateextraHead = elO.OuterXml;
+                // GetDataXml builds originalRowsXml, the originals of the modified rows, so it is read after.
+                if (originalRowsXml != null)
+                    stateOriginalRows = originalRowsXml.OuterXml;
             }
 
             return new object[] {
                                   baseState,
                                   columnState,frozenColumnState,
                                   statesState,frozenStatesState,
-                                  stateextraHead,stateclientData
+                                  stateOriginalRows,stateclientData
                               };
         }
         /// <summary>
@@ -969,12 +969,12 @@ namespace ObneLin.UI.WebControls
                     if (states[5] != null)
                     {
                         xmldoc.LoadXml(states[5].ToString());
-                        elO = xmldoc.DocumentElement;
+                        originalRowsXml = xmldoc.DocumentElement;
                     }
 
                     if (states[6] != null)
                     {
-                        // A document of its own, so elO keeps the originals loaded above.
+                        // A document of its own, so originalRowsXml keeps the originals loaded above.
                         xmldoc = new XmlDocument();
                         xmldoc.LoadXml(states[6].ToString());
                         ParseDataFromClient(xmldoc);

@@ -80,14 +80,14 @@ namespace ObneLin.UI.WebControls
                 }
                 XmlElement serverRowEl = xel;
                 // For a Modified row, the first pass reads the server's copy with the same rowNo
-                // from elO. Those server values become the row's original version, and the posted
-                // values are applied after AcceptChanges. Without elO, or without that rowNo in it,
+                // from originalRowsXml. Those server values become the row's original version, and the posted
+                // values are applied after AcceptChanges. Without originalRowsXml, or without that rowNo in it,
                 // the posted element serves as both versions, so no change is recorded.
-                if (rowState == "Modified" && elO != null)
+                if (rowState == "Modified" && originalRowsXml != null)
                 {
                     //得到未修改前的元素，用于恢复那些界面上没有作任何更改但从服务器传过来已修改的字段
                     string rowNo = xel.GetAttribute("rowNo");
-                    foreach (XmlNode node in elO.ChildNodes)
+                    foreach (XmlNode node in originalRowsXml.ChildNodes)
                     {
                         XmlElement candidate = node as XmlElement;
                         if (candidate != null && candidate.HasAttribute("rowNo") && candidate.GetAttribute("rowNo") == rowNo)
@@ -167,7 +167,7 @@ namespace ObneLin.UI.WebControls
                     if (xa != null)
                     {
                         //从 el 客户端格式化数据中，
-                        //如果未找到该行数据，则从 elO 服务器的格式化数据中查找，
+                        //如果未找到该行数据，则从 originalRowsXml 服务器的格式化数据中查找，
                         //将该行数据赋给本行 Col 数据。
                         //
                         //获取 el 客户端格式化数据，格式如下：

@@ -551,7 +551,7 @@ namespace ObneLin.UI.WebControls
 					throw new Exception("_m's data:" + mapperData,ex);
 				}
 			
-				elO = doc.DocumentElement;
+				originalRowsXml = doc.DocumentElement;
 			}			
 			#endregion
 			#region SelectData
@@ -839,7 +839,7 @@ namespace ObneLin.UI.WebControls
 				DataRow row = dt.NewRow();
 
 				XmlElement el2 = el1;
-                        if(elO != null) el2 = (XmlElement)elO.SelectSingleNode("*[@rowNo='" + el1.GetAttribute("rowNo") + "']") ?? el1;
+                        if(originalRowsXml != null) el2 = (XmlElement)originalRowsXml.SelectSingleNode("*[@rowNo='" + el1.GetAttribute("rowNo") + "']") ?? el1;
 			
 				foreach(DataColumn c in cols) {
 					XmlAttribute attr = el2.Attributes[c.ColumnName];

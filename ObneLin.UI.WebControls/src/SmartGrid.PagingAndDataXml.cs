@@ -844,29 +844,29 @@ namespace ObneLin.UI.WebControls
             // of the page are kept.
             if(!smartCreated && i == 0) 
             {
-                elO = null;
+                originalRowsXml = null;
             }
-            // Original values of modified rows are kept in a separate document under elO, matched
+            // Original values of modified rows are kept in a separate document under originalRowsXml, matched
             // to the displayed row by the same rowNo. It is written to the _m hidden field and is
             // not built when the grid is ReadOnly.
             if(!(ReadOnly)) 
             {
                 if(r.RowState == DataRowState.Modified) 
                 {
-                    if(elO == null) 
+                    if(originalRowsXml == null) 
                     {
                         XmlDocument docChange = new XmlDocument();
                         docChange.LoadXml("<?xml version='1.0' ?><data/>");
-                        elO = docChange.DocumentElement;
+                        originalRowsXml = docChange.DocumentElement;
                     }
-                    XmlElement modified = elO.OwnerDocument.CreateElement("row");
+                    XmlElement modified = originalRowsXml.OwnerDocument.CreateElement("row");
                     foreach(object columnObj in columns) 
                     {
                         DataColumn column = (DataColumn) columnObj;
                         modified.SetAttribute(column.ColumnName,r[column,DataRowVersion.Original].ToString());
                     }
                     modified.SetAttribute("rowNo",i.ToString());
-                    elO.AppendChild(modified);
+                    originalRowsXml.AppendChild(modified);
                 }
             }
             el.AppendChild(elRecord);
@@ -907,7 +907,7 @@ namespace ObneLin.UI.WebControls
             output.Write("<input type=\"hidden\"  name=\"" + UniqueID + "_cv\"" + "   id=\"" + base.ClientID + "_cv\" value=\""+ clientView + "\" />");
             // With no modified rows, an empty data document is sent so that the _m field always
             // holds well-formed XML.
-            string dsXml = elO == null? "<?xml version='1.0'?><data/>" : elO.OwnerDocument.OuterXml;
+            string dsXml = originalRowsXml == null? "<?xml version='1.0'?><data/>" : originalRowsXml.OwnerDocument.OuterXml;
             // The XML holds quotes and angle brackets and goes into a value attribute, so it is
             // HTML-encoded. This only happens when Site is null, because Page.Server is used only
             // then.

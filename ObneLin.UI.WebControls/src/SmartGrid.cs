@@ -75,7 +75,7 @@ namespace ObneLin.UI.WebControls
         private bool? isHTML401 = null;
         private Hashtable htRows = new Hashtable();
         private bool[] lastRowCellMerged = new bool[100];
-        private XmlElement elO = null;
+        private XmlElement originalRowsXml = null;
         private XmlElement rowXml = null;
         private PagedDataSource pagedDataSource = null;
         private int rowHeaderStartIndex = 1;
