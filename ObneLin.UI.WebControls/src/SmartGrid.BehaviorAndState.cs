@@ -505,7 +505,7 @@ namespace ObneLin.UI.WebControls
         /// view-state load only the string is present, so the cache starts empty. An empty or null
         /// string leaves the result null.
         /// </summary>
-        private XmlElement SmartFrozenExtraHead
+        private XmlElement SmartFrozenMultirowHeaderXml
         {
             get
             {
@@ -553,7 +553,7 @@ namespace ObneLin.UI.WebControls
         }
 
         /// <summary>
-        /// Same lazy parse and cache as SmartFrozenExtraHead, for the non-frozen header.
+        /// Same lazy parse and cache as SmartFrozenMultirowHeaderXml, for the non-frozen header.
         /// </summary>
         private XmlElement SmartMultirowHeaderXml
         {
@@ -652,8 +652,8 @@ namespace ObneLin.UI.WebControls
         private int CalcExtraRowCount()
         {
             int result = 0;
-            if (SmartFrozenExtraHead != null)
-                result = SmartFrozenExtraHead.ChildNodes.Count;
+            if (SmartFrozenMultirowHeaderXml != null)
+                result = SmartFrozenMultirowHeaderXml.ChildNodes.Count;
             if (SmartMultirowHeaderXml != null)
             {
                 if (SmartMultirowHeaderXml.ChildNodes.Count > result)

@@ -402,9 +402,9 @@ namespace ObneLin.UI.WebControls
 			// With an extra-head XML, each child element is one header row. Only the first row
 			// carries the row-number and select cells, and they span CalcExtraRowCount() + 1 rows
 			// so they cover every XML row.
-			if (this.SmartFrozenExtraHead != null)
+			if (this.SmartFrozenMultirowHeaderXml != null)
 			{
-				XmlNodeList rows = this.SmartFrozenExtraHead.ChildNodes;
+				XmlNodeList rows = this.SmartFrozenMultirowHeaderXml.ChildNodes;
 				int count = rows.Count;
 				for (int i = 0; i < count; i++)
 				{
@@ -470,7 +470,7 @@ namespace ObneLin.UI.WebControls
 					rowcount = 1;
 				}
 				output.Write("<TR class=\"" + this.HeaderRowStyleName + "\" HEIGHT=\"" + this.RowHeight + "\">");
-				if (this.SmartFrozenExtraHead == null || this.SmartFrozenExtraHead.ChildNodes.Count == 0)
+				if (this.SmartFrozenMultirowHeaderXml == null || this.SmartFrozenMultirowHeaderXml.ChildNodes.Count == 0)
 				{
 					if (this.RowHeaderVisible)
 					{
