@@ -756,11 +756,11 @@ namespace ObneLin.UI.WebControls
         private void Render2Excel(HtmlTextWriter writer)
         {
 
-            // The flag is set before the data source is built, so CreatePagedDataSource2 and the
+            // The flag is set before the data source is built, so EnsurePagedDataSource and the
             // render helpers can tell this pass is an export. It is never reset here, so any
             // rendering later in the same request still sees it as true.
             IsExport2Excel = true;
-            CreatePagedDataSource2();
+            EnsurePagedDataSource();
             // The export is plain HTML table markup served as an Excel file: an outer two-by-two
             // layout with frozen columns on the left and the scrolling part on the right, header
             // row first, content row second.

@@ -513,7 +513,7 @@ namespace ObneLin.UI.WebControls
         /// 2009-06-24
         /// 扩展分页模式。
         /// </summary>
-        private void CreatePagedDataSource2()
+        private void EnsurePagedDataSource()
         {
             // Built only once per instance; later calls keep the first paging state.
             if (this.pagedDataSource == null)

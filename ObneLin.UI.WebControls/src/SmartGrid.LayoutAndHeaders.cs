@@ -18,7 +18,7 @@ namespace ObneLin.UI.WebControls
 	{
         protected override void RenderContents(HtmlTextWriter writer)
 	    {
-            CreatePagedDataSource2();
+            EnsurePagedDataSource();
 
             // This inline script sets the host cell's vertical alignment to top, then removes its
             // own element, so no script tag stays inside the grid's markup.

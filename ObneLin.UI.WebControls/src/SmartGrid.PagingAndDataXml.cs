@@ -575,7 +575,7 @@ namespace ObneLin.UI.WebControls
             // visible, it is prepared here.
             if(!Visible)
             {
-                CreatePagedDataSource2();
+                EnsurePagedDataSource();
             }
             // A null source or an empty page falls through to the detail branch, which carries at
             // most one default row.
