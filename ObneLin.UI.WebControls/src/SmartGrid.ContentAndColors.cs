@@ -490,15 +490,15 @@ namespace ObneLin.UI.WebControls
                 // row renderer.
                 if (!this.ReadOnly && this.DataSource is IDataReader)
                 {
-                    DRFields = new ArrayList();
+                    DataReaderFields = new ArrayList();
                     IDataReader reader = (IDataReader)dataSource;
                     DataTable schema = reader.GetSchemaTable();
                     foreach (DataRow row in schema.Rows)
                     {
-                        DRFields.Add(row["ColumnName"].ToString());
+                        DataReaderFields.Add(row["ColumnName"].ToString());
                     }
-                    DRXml = new XmlDocument();
-                    DRXml.LoadXml("<?xml version='1.0' ?><data/>");
+                    DataReaderXml = new XmlDocument();
+                    DataReaderXml.LoadXml("<?xml version='1.0' ?><data/>");
                 }
                 this.BindData(output, this.RenderContentRowHtml);
             }

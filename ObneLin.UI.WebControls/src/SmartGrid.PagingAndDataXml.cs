@@ -604,8 +604,8 @@ namespace ObneLin.UI.WebControls
                 else if(dataSource is IDataReader) 
                 {
                     // An IDataReader can be read only once and forward only. The row XML is
-                    // therefore built into DRXml only on the pass where the grid is not Visible.
-                    // Later calls return that cached document, so DRXml must already be set by
+                    // therefore built into DataReaderXml only on the pass where the grid is not Visible.
+                    // Later calls return that cached document, so DataReaderXml must already be set by
                     // then.
                     if(!Visible)
                     {
@@ -618,7 +618,7 @@ namespace ObneLin.UI.WebControls
                         {
                             drFields.Add(dr["ColumnName"].ToString());
                         }
-                        DRFields = drFields;
+                        DataReaderFields = drFields;
                         XmlDocument doc = new XmlDocument();
                         doc.LoadXml("<?xml version='1.0' ?><data/>");
                         IEnumerator enumer = pagedDataSource.GetEnumerator();
@@ -639,9 +639,9 @@ namespace ObneLin.UI.WebControls
                             doc.DocumentElement.AppendChild(xe);
                             i++;
                         }
-                        DRXml = doc;
+                        DataReaderXml = doc;
                     }
-                    return DRXml.OuterXml;
+                    return DataReaderXml.OuterXml;
                 }
                 else 
                 {                 

@@ -664,13 +664,13 @@ namespace ObneLin.UI.WebControls
 			//输出到DataRow的数据
 			if (!ReadOnly && this.dataSource is IDataReader)
 			{
-				XmlElement line = DRXml.CreateElement("row");
+				XmlElement line = DataReaderXml.CreateElement("row");
 				//写入顺序编码
 				line.SetAttribute("rowNo", number.ToString());
 
 				//写入编辑状态
 				line.SetAttribute("RowState", "Unchanged");
-				foreach (string sKey in DRFields)
+				foreach (string sKey in DataReaderFields)
 				{
 					strValue = GetRenderCellText(dataR, sKey);
 					if (strValue != null)
@@ -679,7 +679,7 @@ namespace ObneLin.UI.WebControls
 					}
 					line.SetAttribute(sKey, strValue);
 				}
-				DRXml.DocumentElement.AppendChild(line);
+				DataReaderXml.DocumentElement.AppendChild(line);
 			}
 		}
 		#endregion

@@ -82,8 +82,8 @@ namespace ObneLin.UI.WebControls
         private bool smartCreated = false;
         private object dataSource = null;
 
-        internal ArrayList DRFields = null;
-        internal XmlDocument DRXml = null;
+        internal ArrayList DataReaderFields = null;
+        internal XmlDocument DataReaderXml = null;
         internal string CreatedColType = string.Empty;
         private string clientView = string.Empty;
         private DataRow[] selectedRows = null;
