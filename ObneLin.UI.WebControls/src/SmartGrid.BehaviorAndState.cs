@@ -635,7 +635,7 @@ namespace ObneLin.UI.WebControls
            
             foreach (SmartGridColumn col in this.FrozenColumns)
             {
-                if (col.Visible == true)
+                if (col.Visible)
                 {
                     width = width + col.Width.Value;
                     type = col.Width.Type;
@@ -779,9 +779,9 @@ namespace ObneLin.UI.WebControls
 
             //正常 远程脚本 需 进行判断是否需要将此块注册进去
             //目前ReadOnly为false是，那么会议要以js的方式通知文本框内容更改，所以要回传需要ReadOnly为false是注册一下，加载脚本（而不直接在客户端打好）
-            if (ReadOnly == false || AllowLoadOnDemand)
+            if (!ReadOnly || AllowLoadOnDemand)
             {
-                if (IsRegistClientResScript == true && !Page.IsClientScriptBlockRegistered("SmartGridJSP"))
+                if (IsRegistClientResScript && !Page.IsClientScriptBlockRegistered("SmartGridJSP"))
                 {
                     StringBuilder buffer = new StringBuilder();
                     buffer.Append("<script language=\"javascript\">\r\n");
@@ -798,7 +798,7 @@ namespace ObneLin.UI.WebControls
 
             // Text used for number formatting is registered whatever the ReadOnly setting. Its key
             // "SmartGridFormat" also limits it to one copy per page.
-            if (IsRegistClientResScript == true && !this.Page.IsClientScriptBlockRegistered("SmartGridFormat"))
+            if (IsRegistClientResScript && !this.Page.IsClientScriptBlockRegistered("SmartGridFormat"))
             {
                 StringBuilder buffer = new StringBuilder();
                 buffer.Append("<script language=\"javascript\">\r\n");

@@ -870,7 +870,7 @@ namespace ObneLin.UI.WebControls
 				XmlAttribute attr = null;
 
 				foreach(DataColumn c in cols) {
-					if (c.ReadOnly == false ) { 
+					if (!c.ReadOnly) { 
 						attr = el1.Attributes[c.ColumnName];
 						if (attr != null ){
 							string data = attr.Value.Trim();

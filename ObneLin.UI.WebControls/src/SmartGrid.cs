@@ -132,7 +132,7 @@ namespace ObneLin.UI.WebControls
                 object o = ViewState["AutoSelect"];
                 // The default is true. Only an explicitly stored false turns it off, so a missing
                 // ViewState entry reads as true.
-                return (o != null && (bool)o == false) ? false : true;
+                return o == null || (bool)o;
             }
             set
             {
@@ -188,7 +188,7 @@ namespace ObneLin.UI.WebControls
                 object o = ViewState["AutoGenerateColumns"];
                 // The default is true. Only an explicitly stored false turns off automatic column
                 // creation.
-                return (o != null && (bool)o == false) ? false : true;
+                return o == null || (bool)o;
             }
             set
             {
@@ -207,7 +207,7 @@ namespace ObneLin.UI.WebControls
             {
                 object o = ViewState["RowHeaderVisible"];
                 // The default is false. Only an explicitly stored true shows the row numbers.
-                return o != null && (bool)o == true ? true : false;
+                return o != null && (bool)o;
             }
             set
             {
@@ -227,7 +227,7 @@ namespace ObneLin.UI.WebControls
             {
                 object o = ViewState["SelectColumnVisible"];
                 // The default is false. Only an explicitly stored true shows the selection column.
-                return o != null && (bool)o == true ? true : false;
+                return o != null && (bool)o;
             }
             set
             {
@@ -269,7 +269,7 @@ namespace ObneLin.UI.WebControls
                 object o = ViewState["ReadOnly"];
                 // The default is true, so a fresh grid is read-only. AllowAdd and AllowDelete then
                 // have no effect on the derived StatusBarVisible until ReadOnly is set to false.
-                return (o != null && (bool)o == false) ? false : true;
+                return o == null || (bool)o;
             }
             set
             {
@@ -297,7 +297,7 @@ namespace ObneLin.UI.WebControls
             {
                 object o = ViewState["AllowAdd"];
                 // The default is false. The value is also reset whenever ReadOnly is set to true.
-                return (o != null && (bool)o == true) ? true : false;
+                return o != null && (bool)o;
             }
             set
             {
@@ -316,7 +316,7 @@ namespace ObneLin.UI.WebControls
             {
                 object o = ViewState["AllowDelete"];
                 // The default is false. The value is also reset whenever ReadOnly is set to true.
-                return (o != null && (bool)o == true) ? true : false;
+                return o != null && (bool)o;
             }
             set
             {
@@ -354,7 +354,7 @@ namespace ObneLin.UI.WebControls
                 // When true, empty style names fall back to built-in names; when false, most of
                 // them become empty. The frozen style names and a few others keep their fixed
                 // defaults either way.
-                return (o != null && (bool)o == false) ? false : true;
+                return o == null || (bool)o;
             }
             set
             {
@@ -372,7 +372,7 @@ namespace ObneLin.UI.WebControls
             {
                 object o = ViewState["UsingDefaultStyleFile"];
                 // The default is true. Only an explicitly stored false turns it off.
-                return (o != null && (bool)o == false) ? false : true;
+                return o == null || (bool)o;
             }
             set
             {
@@ -391,7 +391,7 @@ namespace ObneLin.UI.WebControls
                 object o = ViewState["SelectMouseOverUsingStyle"];
                 // The ViewState key is "SelectMouseOverUsingStyle" and differs from the property
                 // name. Both must be kept in step if either is renamed.
-                return o != null && (bool)o == true ? true : false;
+                return o != null && (bool)o;
             }
             set
             {
@@ -705,7 +705,7 @@ namespace ObneLin.UI.WebControls
             get
             {
                 object o = ViewState["SelectMouseOverPaintFrozenRows"];
-                return o != null && (bool)o == true ? true : false;
+                return o != null && (bool)o;
             }
             set
             {
@@ -781,7 +781,7 @@ namespace ObneLin.UI.WebControls
             {
                 object o = ViewState["FillMargins"];
                 // The default is false. Only an explicitly stored true turns it on.
-                return o != null && (bool)o == true;
+                return o != null && (bool)o;
             }
             set
             {

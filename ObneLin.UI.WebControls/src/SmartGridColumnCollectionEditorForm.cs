@@ -405,13 +405,13 @@ namespace ObneLin.UI.WebControls
 			}
 			this.PropertyGrid.SelectedObject = col;
 			this.lblProp.Text = col.HeaderText + "_" + this.propText;
-			this.btnRemove.Enabled = (col != null) ? true : false;
+			this.btnRemove.Enabled = col != null;
 			// Moving is only allowed for a single selection that is not already at the edge, and
 			// only with a focused item, the one the move buttons take.
-			this.btnMoveUp.Enabled = (this.ListView.SelectedItems.Count == 1 && this.ListView.FocusedItem != null &&
-				this.ListView.FocusedItem.Index != 0) ? true : false;
-			this.btnMoveDown.Enabled = (this.ListView.SelectedItems.Count == 1 && this.ListView.FocusedItem != null &&
-				this.ListView.FocusedItem.Index != this.ListView.Items.Count - 1) ? true : false;
+			this.btnMoveUp.Enabled = this.ListView.SelectedItems.Count == 1 && this.ListView.FocusedItem != null &&
+				this.ListView.FocusedItem.Index != 0;
+			this.btnMoveDown.Enabled = this.ListView.SelectedItems.Count == 1 && this.ListView.FocusedItem != null &&
+				this.ListView.FocusedItem.Index != this.ListView.Items.Count - 1;
 		}
 		#endregion
 
