@@ -274,8 +274,8 @@ namespace ObneLin.UI.WebControls
 			SmartGridColumnCollection cs = Columns;
 			if (!EnableQuickPageMode)
 			{
-				string bEnabled = getRowEnableSelect(number) ? string.Empty : " rowEnableSelect=\"false\" ";
-				output.Write("<TR " + bEnabled + " HEIGHT=\"" + RowHeight + "\" class=\"" + (number % 2 == 0 ? RowStyleName : AlternatingRowStyleName));
+				string rowEnableSelect = getRowEnableSelect(number) ? string.Empty : " rowEnableSelect=\"false\" ";
+				output.Write("<TR " + rowEnableSelect + " HEIGHT=\"" + RowHeight + "\" class=\"" + (number % 2 == 0 ? RowStyleName : AlternatingRowStyleName));
 				//写入行编码
 				output.Write("\" rowNo=" + number + "" + string.Empty);
 				//写入是否启用
@@ -326,19 +326,19 @@ namespace ObneLin.UI.WebControls
 						strValue = this.GetFormatCellText(strValue, col);
 					}
 					string cellStyle = cellStyleName;
-					Nullable<bool> bEnabled001 = this.getEnableCell(number, col.ColumnName);
-					string nncEnableString = string.Empty;
+					Nullable<bool> cellEnabled = this.getEnableCell(number, col.ColumnName);
+					string enabledAttribute = string.Empty;
 					// D=1 or D=0 is written only when the cell state was set explicitly. Otherwise
 					// a read-only column only changes the CSS class.
-					if (bEnabled001.HasValue)
+					if (cellEnabled.HasValue)
 					{
-						if (bEnabled001.Value == false)
+						if (!cellEnabled.Value)
 						{
 							cellStyle = DisabledCellStyleName;
-							nncEnableString = " D=1 ";
+							enabledAttribute = " D=1 ";
 						}
 						else
-							nncEnableString = " D=0 ";
+							enabledAttribute = " D=0 ";
 					}
 					else
 					{
@@ -407,13 +407,11 @@ namespace ObneLin.UI.WebControls
 					{
 						output.Write(" value=\"" + HttpUtility.HtmlEncode(strValue) + "\"");
 					}
-					output.Write(nncEnableString);
+					output.Write(enabledAttribute);
 					Nullable<bool> bAllowNull = this.getCellAllowNull(number, col.ColumnName);
-					string nncAllowNullString = string.Empty;
 					if (bAllowNull.HasValue)
 					{
-						nncAllowNullString = " allowNull='" + bAllowNull.Value.ToString() + "' ";
-						output.Write(nncAllowNullString);
+						output.Write(" allowNull='" + bAllowNull.Value.ToString() + "' ");
 					}
 
 					bool bNegativeValue = false;
@@ -474,7 +472,7 @@ namespace ObneLin.UI.WebControls
 						{
 							case "ObneLin.UI.WebControls.CheckBoxColumn":
 								#region 处理checkBox
-								bool bReadOnly0 = col.ReadOnly;
+								bool checkBoxReadOnly = col.ReadOnly;
 								if (strValue == string.Empty)
 								{
 									strValue = string.Empty;
@@ -490,9 +488,9 @@ namespace ObneLin.UI.WebControls
 								{
 									col.ReadOnly = true;
 								}
-								else if (bEnabled001.HasValue)
+								else if (cellEnabled.HasValue)
 								{
-									if (bEnabled001.Value == false)
+									if (!cellEnabled.Value)
 									{
 										col.ReadOnly = true;
 									}
@@ -502,9 +500,9 @@ namespace ObneLin.UI.WebControls
                                             
 									}
 								}
-								if (bEnabled001.HasValue)
+								if (cellEnabled.HasValue)
 								{
-									if (bEnabled001.Value == false)
+									if (!cellEnabled.Value)
 									{
 										col.Disabled = true;
 									}
@@ -522,7 +520,7 @@ namespace ObneLin.UI.WebControls
 								// The column object is shared by every row. Its ReadOnly and
 								// Disabled state are restored after rendering so this row's cell
 								// state does not carry into the next row.
-								col.ReadOnly = bReadOnly0; //回复到原来的编辑类型
+								col.ReadOnly = checkBoxReadOnly; //回复到原来的编辑类型
 								col.Disabled = false;
 								break;
 								#endregion
@@ -531,11 +529,11 @@ namespace ObneLin.UI.WebControls
 								col.Value = strValue;
 								// A disabled cell renders its link read-only. The column is shared
 								// by every row, so its ReadOnly is restored after rendering.
-								bool bReadOnly1 = col.ReadOnly;
-								if (bEnabled001.HasValue == true && bEnabled001.Value == false)
+								bool linkReadOnly = col.ReadOnly;
+								if (cellEnabled.HasValue && !cellEnabled.Value)
 									col.ReadOnly = true;
 								col.Render(output);
-								col.ReadOnly = bReadOnly1;
+								col.ReadOnly = linkReadOnly;
 								break;
 								#endregion
 							default:
