@@ -503,8 +503,7 @@ namespace ObneLin.UI.WebControls
 		private DataTable SchemeTableFromGridCol() { 
 			DataTable table = new DataTable();
 
-			foreach(object obj in FrozenColumns) {
-				SmartGridColumn col = (SmartGridColumn)obj;
+			foreach(SmartGridColumn col in FrozenColumns) {
 			
 				System.Data.DataColumn c = new System.Data.DataColumn();
 				c.Caption = col.HeaderText;
@@ -516,8 +515,7 @@ namespace ObneLin.UI.WebControls
 				table.Columns.Add(c);
 			}
 
-			foreach(object obj in Columns) {
-				SmartGridColumn col = (SmartGridColumn)obj;
+			foreach(SmartGridColumn col in Columns) {
 			
 				System.Data.DataColumn c = new System.Data.DataColumn();
 				c.Caption = col.HeaderText;

@@ -715,18 +715,16 @@ namespace ObneLin.UI.WebControls
                 SmartGridColumnCollection columnCollection = Columns;
                 if(columnCollection != null)
                 {
-                    foreach(object columnObj in columnCollection)
+                    foreach(SmartGridColumn n in columnCollection)
                     {
-                        SmartGridColumn n = (SmartGridColumn)columnObj;
                         drFields.Add(n.ColumnName);
                     }
                 }
                 columnCollection = FrozenColumns;
                 if(columnCollection != null) 
                 {
-                    foreach(object columnObj in columnCollection) 
+                    foreach(SmartGridColumn n in columnCollection) 
                     {
-                        SmartGridColumn n = (SmartGridColumn) columnObj;
                         drFields.Add(n.ColumnName);
                     }
                 }
@@ -777,9 +775,8 @@ namespace ObneLin.UI.WebControls
                 DataTable tmpDataTable = dataSource as DataTable;
                 if(tmpDataTable != null) 
                 {
-                    foreach(object tmpDataRowObj in tmpDataTable.Rows) 
+                    foreach(DataRow tmpDataRow in tmpDataTable.Rows) 
                     {
-                        DataRow tmpDataRow = (DataRow) tmpDataRowObj;
                         OrganizeXml(dcs, tmpDataRow, ell, doc, j);
                         j++;
                     }
@@ -817,17 +814,15 @@ namespace ObneLin.UI.WebControls
             if(r.RowState == DataRowState.Deleted) 
             {
                  
-                foreach(object columnObj in columns)
+                foreach(DataColumn column in columns)
                 {
-                    DataColumn column = (DataColumn) columnObj;
                     elRecord.SetAttribute(column.ColumnName,r[column.ColumnName,DataRowVersion.Original].ToString());
                 }    
             }
             else
             {
-                foreach(object columnObj in columns)
+                foreach(DataColumn column in columns)
             	{
-                    DataColumn column = (DataColumn) columnObj;
                     // Current values of non-deleted rows are passed through GetFormatDatetime with
                     // the matching grid column before being stored.
                     string columnValue = r[column.ColumnName].ToString();
@@ -860,9 +855,8 @@ namespace ObneLin.UI.WebControls
                         originalRowsXml = docChange.DocumentElement;
                     }
                     XmlElement modified = originalRowsXml.OwnerDocument.CreateElement("row");
-                    foreach(object columnObj in columns) 
+                    foreach(DataColumn column in columns) 
                     {
-                        DataColumn column = (DataColumn) columnObj;
                         modified.SetAttribute(column.ColumnName,r[column,DataRowVersion.Original].ToString());
                     }
                     modified.SetAttribute("rowNo",i.ToString());

@@ -847,9 +847,8 @@ namespace ObneLin.UI.WebControls
 			output.Write("<table border=\"1\" cellspacing=\"0\" cellpadding=\"0\" style=\"position:static;TABLE-LAYOUT:fixed;BORDER-RIGHT:0px;BORDER-TOP:0px;BORDER-LEFT:0px;BORDER-BOTTOM:0px;\">");
 			output.Write("<COLGROUP>");
 			//写标题(Title)
-			foreach (object item in cs)
+			foreach (SmartGridColumn smartGridColumn in cs)
 			{
-				SmartGridColumn smartGridColumn = (SmartGridColumn)item;
 				if (IsExport2Excel)
 				{
 					if (!smartGridColumn.Visible)
@@ -892,9 +891,8 @@ namespace ObneLin.UI.WebControls
 			// A single totals row aligned with the COL list above, so both loops must skip the
 			// same hidden columns.
 			output.Write("<TR HEIGHT=\"" + RowHeight + "\" class=\"" + TotalRowStyleName + "\">");
-			foreach (object item in cs)
+			foreach (SmartGridColumn smartGridColumn in cs)
 			{
-				SmartGridColumn smartGridColumn = (SmartGridColumn)item;
 				if (IsExport2Excel)
 				{
 					if (!smartGridColumn.Visible)
