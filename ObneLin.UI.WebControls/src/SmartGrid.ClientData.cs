@@ -348,8 +348,7 @@ namespace ObneLin.UI.WebControls
         {
             get
             {
-                SmartGridColumnCollection grdCols = columns;
-                foreach (SmartGridColumn col in grdCols)
+                foreach (SmartGridColumn col in columns)
                 {
                     if (col.AllowSorting && col.SortDirection != SortDirection.None)
                     {

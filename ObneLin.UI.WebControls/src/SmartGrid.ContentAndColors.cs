@@ -448,9 +448,7 @@ namespace ObneLin.UI.WebControls
 		}
         private void RenderContentHtml(HtmlTextWriter output)
         {
-            SmartGridColumnCollection columns;
-
-            columns = this.Columns;
+            SmartGridColumnCollection columns = this.Columns;
             output.Write("<table  cellspacing=\"0\" cellpadding=\"0\" border=\"1\" style=\"BORDER:0px;TABLE-LAYOUT:fixed;\">");
             output.Write("<colgroup>");
             int index = 0;

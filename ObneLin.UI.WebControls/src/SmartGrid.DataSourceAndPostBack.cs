@@ -716,11 +716,10 @@ namespace ObneLin.UI.WebControls
 			el = (XmlElement)doc.DocumentElement.ChildNodes[1];
 
 			XmlNodeList ndsV = el.ChildNodes;
-			SmartGridColumnCollection colections = columns;
-			if ((ndsV.Count >0) && (colections != null) && (colections.Count>0)) { // smartgrid가 columns 을 가진다고 가정
+			if ((ndsV.Count >0) && (columns != null) && (columns.Count>0)) { // smartgrid가 columns 을 가진다고 가정
 				int newIndex = 0;
 				foreach ( XmlElement el1 in ndsV) { 
-					SmartGridColumn col = colections.FromColumnName(el1.GetAttribute("name"));
+					SmartGridColumn col = columns.FromColumnName(el1.GetAttribute("name"));
 					if (col == null ) continue;
 					
 					XmlAttribute attr = el1.Attributes["w"];
@@ -735,9 +734,9 @@ namespace ObneLin.UI.WebControls
 					
 						col.Width = new Unit(width);
 					}
-					if (colections.IndexOf(col) != newIndex) { 
+					if (columns.IndexOf(col) != newIndex) { 
 						//Col index를 새롭게 바꾼다
-						colections.AddAt(newIndex,col);
+						columns.AddAt(newIndex,col);
 					}						
 			
 					newIndex ++;

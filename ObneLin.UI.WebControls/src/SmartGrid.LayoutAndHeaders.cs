@@ -355,7 +355,6 @@ namespace ObneLin.UI.WebControls
 
         private void RenderFrozenHeadHtml(HtmlTextWriter output, bool forExport)
 		{
-			String alternateRowClientID = this.Attributes["TableBorder"];
 			SmartGridColumnCollection columns = this.FrozenColumns;
 
 			// When exporting, the table gets a 1px border and keeps its default borders. On
