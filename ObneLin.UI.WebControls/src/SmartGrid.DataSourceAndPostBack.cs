@@ -761,12 +761,12 @@ namespace ObneLin.UI.WebControls
 			
 			DataTable dt = SchemeTableFromGridCol();
 
-            XmlNodeList unChanges = el.SelectNodes("*[@RowState='Unchanged']");
+            XmlNodeList rowNodes = el.SelectNodes("*[@RowState='Unchanged']");
             DataColumnCollection cols = dt.Columns;
 
 
 			ArrayList ar = new ArrayList();
-			foreach ( XmlElement el1 in unChanges) {
+			foreach ( XmlElement el1 in rowNodes) {
 				DataRow row = dt.NewRow();
 
 				XmlAttribute attr =null;
@@ -807,8 +807,8 @@ namespace ObneLin.UI.WebControls
 
 			ArrayList delRow = new ArrayList();
 
-			unChanges = el.SelectNodes("*[@RowState='Deleted']");
-			foreach ( XmlElement el1 in unChanges) {
+			rowNodes = el.SelectNodes("*[@RowState='Deleted']");
+			foreach ( XmlElement el1 in rowNodes) {
 				DataRow row = dt.NewRow();
 
 				foreach(DataColumn c in cols) {
@@ -830,8 +830,8 @@ namespace ObneLin.UI.WebControls
 
 			Hashtable modRowMap = new Hashtable();
 
-			unChanges = el.SelectNodes("*[@RowState='Modified']");
-			foreach ( XmlElement el1 in unChanges ) {
+			rowNodes = el.SelectNodes("*[@RowState='Modified']");
+			foreach ( XmlElement el1 in rowNodes ) {
 
 				DataRow row = dt.NewRow();
 
@@ -886,8 +886,8 @@ namespace ObneLin.UI.WebControls
 				}
 			}
 
-			unChanges = el.SelectNodes("*[@RowState='Added']");
-			foreach ( XmlElement el1 in unChanges) {
+			rowNodes = el.SelectNodes("*[@RowState='Added']");
+			foreach ( XmlElement el1 in rowNodes) {
 				DataRow row = dt.NewRow();
 
 				XmlAttribute attr =null;

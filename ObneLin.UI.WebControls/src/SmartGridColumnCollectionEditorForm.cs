@@ -608,21 +608,21 @@ namespace ObneLin.UI.WebControls
 				ListViewItem item = new ListViewItem(i.ToString());
 				item.ImageIndex = 0;
 				item.ImageIndex = -1;
-				string colmnname;
+				string columnName;
 				if (column.HeaderText!=null && column.HeaderText.Length>0)
 				{
-					colmnname = column.HeaderText;
+					columnName = column.HeaderText;
 				}
 				else if (column.ColumnName!=null && column.ColumnName.Length>0)
 				{
-					colmnname =column.ColumnName;
+					columnName =column.ColumnName;
 				}
 				else
 				{
-					colmnname = "Column" + i.ToString();
+					columnName = "Column" + i.ToString();
 				}
 				// The name sub-item is drawn in gray text on the window background.
-				item.SubItems.Add(colmnname,SystemColors.GrayText,SystemColors.Window,this.ListView.Font);
+				item.SubItems.Add(columnName,SystemColors.GrayText,SystemColors.Window,this.ListView.Font);
 				item.Tag = column.Copy();
 				this.ListView.Items.Add(item);
 				i++;
