@@ -774,16 +774,12 @@ namespace ObneLin.UI.WebControls
 
 			SmartGridColumnCollection cs = Columns;
 			output.Write("<span style=\"display:none;\" a=\"" + NegativeFormatColor + "\" b=\"" + this.TotalCellStyleName + "\" c=\"" + this.TotalRowStyleName + "\">");
-			DataTable dataSource0 = null;
-			if (dataSource is DataTable)
-			{
-				dataSource0 = (DataTable)dataSource;
-			}
+			DataTable dataTable = dataSource as DataTable;
 			bool isFirst = true;
 			foreach (SmartGridColumn smartGridColumn in cs)
 			{
 				string total = string.Empty;
-				if (dataSource0 != null)
+				if (dataTable != null)
 				{
 					decimal d = 0;
 					// A failed sum, such as on a non-numeric column, leaves the total blank.
@@ -795,12 +791,12 @@ namespace ObneLin.UI.WebControls
 							// from the DataTable. A real total of zero is therefore also
 							// recomputed.
 							if (smartGridColumn.AllTotal == 0)
-								d = Decimal.Parse(dataSource0.Compute("sum([" + smartGridColumn.ColumnName + "])", string.Empty).ToString());
+								d = Decimal.Parse(dataTable.Compute("sum([" + smartGridColumn.ColumnName + "])", string.Empty).ToString());
 							else
 								d = smartGridColumn.AllTotal;
 							string tmpTotal = d.ToString("N" + smartGridColumn.Scale);
 							// An empty table shows a blank total instead of "0".
-							if (dataSource0 != null && dataSource0.Rows != null && dataSource0.Rows.Count == 0)
+							if (dataTable != null && dataTable.Rows != null && dataTable.Rows.Count == 0)
 								total = string.Empty;
 							else
 								total = tmpTotal;
@@ -883,11 +879,7 @@ namespace ObneLin.UI.WebControls
 				output.Write(" />");
 			}
 			output.Write("</COLGROUP>");
-			DataTable dataSource0 = null;
-			if (dataSource is DataTable)
-			{
-				dataSource0 = (DataTable)dataSource;
-			}
+			DataTable dataTable = dataSource as DataTable;
 			// A single totals row aligned with the COL list above, so both loops must skip the
 			// same hidden columns.
 			output.Write("<TR HEIGHT=\"" + RowHeight + "\" class=\"" + TotalRowStyleName + "\">");
@@ -899,7 +891,7 @@ namespace ObneLin.UI.WebControls
 						continue;
 				}
 				string strValue = "<" + TDChildTag + ">&nbsp;</" + TDChildTag + ">";
-				if (dataSource0 != null)
+				if (dataTable != null)
 				{
 					decimal d = 0;
 					try
@@ -907,11 +899,11 @@ namespace ObneLin.UI.WebControls
 						if (smartGridColumn.AllowTotal)
 						{
 							if (smartGridColumn.AllTotal == 0)
-								d = Decimal.Parse(dataSource0.Compute("sum([" + smartGridColumn.ColumnName + "])", string.Empty).ToString());
+								d = Decimal.Parse(dataTable.Compute("sum([" + smartGridColumn.ColumnName + "])", string.Empty).ToString());
 							else
 								d = smartGridColumn.AllTotal;
 							string tmpTotal = d.ToString("N" + smartGridColumn.Scale);
-							if (dataSource0 != null && dataSource0.Rows != null && dataSource0.Rows.Count == 0)
+							if (dataTable != null && dataTable.Rows != null && dataTable.Rows.Count == 0)
 								strValue = "<" + TDChildTag + ">&nbsp;</" + TDChildTag + ">";
 							else if (d >= 0)
 								strValue = "<" + TDChildTag + ">" + tmpTotal + "</" + TDChildTag + ">";
