@@ -39,8 +39,8 @@ namespace ObneLin.UI.WebControls
 			HtmlTextWriter tw = new HtmlTextWriter(sw);
 			bool initColumns = false;
 			bool initData = false;
-			bool needsStatusBar = false;
-			bool needsTotalRow = false;
+			bool origStatusBarVisible = false;
+			bool origTotalRowVisible = false;
 			string html = null;
 
 			ObneLin.UI.WebControls.SmartGrid grid = (ObneLin.UI.WebControls.SmartGrid)this.Component;
@@ -50,8 +50,8 @@ namespace ObneLin.UI.WebControls
 			try
 			{
 				origVisible = grid.Visible;
-				needsStatusBar = grid.StatusBarVisible;
-				needsTotalRow = grid.TotalRowVisible;
+				origStatusBarVisible = grid.StatusBarVisible;
+				origTotalRowVisible = grid.TotalRowVisible;
 				// A hidden grid renders nothing, so it is forced visible for the preview only.
 				if (!origVisible)
 				{
@@ -133,8 +133,8 @@ namespace ObneLin.UI.WebControls
 				{
 					grid.DataSource = null;
 				}
-				grid.TotalRowVisible = needsTotalRow;
-				grid.StatusBarVisible = needsStatusBar;
+				grid.TotalRowVisible = origTotalRowVisible;
+				grid.StatusBarVisible = origStatusBarVisible;
 			}
 
 			// An empty render falls back to the designer's standard placeholder.
