@@ -51,7 +51,7 @@ namespace WebSetUpComponent
 		{
 			base.OnAfterInstall(savedState);
 
-			string syfLoc = "http://localhost/" + Context.Parameters["VDIR"] + "/";
+			string samplesUrl = "http://localhost/" + Context.Parameters["VDIR"] + "/";
 
 
 			string folderToUse = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
@@ -62,7 +62,7 @@ namespace WebSetUpComponent
 			FileInfo uriFile = new FileInfo(folderToUse + "\\SmartGrid Samples.url");
 			StreamWriter s = uriFile.CreateText();
 			s.WriteLine( "[InternetShortcut]" );
-			s.WriteLine( "URL=" + syfLoc );
+			s.WriteLine( "URL=" + samplesUrl );
 			s.Close();
 
 
@@ -76,7 +76,7 @@ namespace WebSetUpComponent
 			uriFile = new FileInfo(folderToUse + "\\SmartGrid Samples.url");
 			s = uriFile.CreateText();
 			s.WriteLine( "[InternetShortcut]" );
-			s.WriteLine( "URL=" + syfLoc );
+			s.WriteLine( "URL=" + samplesUrl );
 			s.Close();
 
 			// This runs after both shortcuts are written, so a browser launch failure cannot
