@@ -203,45 +203,45 @@ namespace ObneLin.UI.WebControls
                             }
                             else if (key.IndexOf(".allowNull") >= 0 && val.ToLower() == "false")
                             {
-                                string colName1 = key.Replace(".allowNull", string.Empty);
+                                string columnName = key.Replace(".allowNull", string.Empty);
                                 // Keys naming a column that is in neither the frozen nor the data
                                 // columns are dropped silently.
-                                if (!cs.ContainsKey(colName1)) continue;
-                                noEdit += "," + cs[colName1];
+                                if (!cs.ContainsKey(columnName)) continue;
+                                noEdit += "," + cs[columnName];
                             }
                             else if (key.IndexOf(".enabled") >= 0 && val.ToLower() == "false")
                             {
-                                string colName1 = key.Replace(".enabled", string.Empty);
-                                if (!cs.ContainsKey(colName1)) continue;
-                                disabled += "," + cs[colName1];
+                                string columnName = key.Replace(".enabled", string.Empty);
+                                if (!cs.ContainsKey(columnName)) continue;
+                                disabled += "," + cs[columnName];
                             }
                             else if (key.IndexOf(".color") >= 0)
                             {
-                                string colName1 = key.Replace(".color", string.Empty);
-                                if (!cs.ContainsKey(colName1)) continue;
+                                string columnName = key.Replace(".color", string.Empty);
+                                if (!cs.ContainsKey(columnName)) continue;
                                 if (rowColorEl == null)
                                 {
                                     rowColorEl = xmlDoc.CreateElement("CC");
                                     rowEl.AppendChild(rowColorEl);
                                 }
-                                rowColorEl.SetAttribute(cs[colName1], val);
+                                rowColorEl.SetAttribute(cs[columnName], val);
                             }
                             else
                             {
                                 // A key with no dot becomes a plain attribute on the row element;
                                 // a key ending in a dot is ignored; "col.field" becomes a child
                                 // element named field holding one attribute per column alias.
-                                int j1 = key.IndexOf('.');
-                                if (j1 < 0)
+                                int dot = key.IndexOf('.');
+                                if (dot < 0)
                                 {
                                     rowEl.SetAttribute(key, val);
                                 }
-                                else if (j1 != key.Length - 1)
+                                else if (dot != key.Length - 1)
                                 {
-                                    string colName1 = key.Substring(0, j1);
-                                    if (!cs.ContainsKey(colName1)) continue;
-                                    string col = cs[colName1];
-                                    string field = key.Substring(j1 + 1);
+                                    string columnName = key.Substring(0, dot);
+                                    if (!cs.ContainsKey(columnName)) continue;
+                                    string col = cs[columnName];
+                                    string field = key.Substring(dot + 1);
                                     // Reuses the child element for this field so several columns
                                     // with the same field share one element, e.g. "A.error" and
                                     // "B.error" both land in a single error element.

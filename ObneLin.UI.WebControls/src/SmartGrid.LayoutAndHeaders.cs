@@ -510,7 +510,7 @@ namespace ObneLin.UI.WebControls
 			RenderHeadHtml(output, false);
 		}
 
-		internal String TDVisible(Boolean visible, Boolean includStyle)
+		internal String TDVisible(Boolean visible, Boolean includeStyle)
 		{
             // The HTML 4.01 flag is read once from the "html4" request value and then cached for
             // this control.
@@ -521,7 +521,7 @@ namespace ObneLin.UI.WebControls
 			// Every other case gets an empty string.
 			if (!isHTML401.Value || visible) return string.Empty;
 			
-			if(includStyle) return " style=\"display:none;\" ";
+			if(includeStyle) return " style=\"display:none;\" ";
 			return "display:none;";
 		}
 

@@ -507,12 +507,12 @@ namespace ObneLin.UI.WebControls
 			object value = Activator.CreateInstance(type, System.Reflection.BindingFlags.CreateInstance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance, null, new object[] { "Column" + index, "Column" + index }, null);
 
 			this.ListView.SelectedItems.Clear();
-			ListViewItem lvCard = new ListViewItem(index.ToString());
-			this.ListView.Items.Add(lvCard);
-			lvCard.SubItems.Add("Column" + index);
-			lvCard.Tag = value;
-			lvCard.Focused = true;
-			lvCard.Selected = true;
+			ListViewItem item = new ListViewItem(index.ToString());
+			this.ListView.Items.Add(item);
+			item.SubItems.Add("Column" + index);
+			item.Tag = value;
+			item.Focused = true;
+			item.Selected = true;
 			this.btnApply.Enabled = true;
 		}
 
