@@ -538,57 +538,57 @@ namespace ObneLin.UI.WebControls
 			  System.Collections.Specialized.NameValueCollection postCollection)
 		{
 			#region MapperData
-			string mapperData = postCollection[postDataKey + "_m"];
-			if (mapperData+string.Empty != string.Empty) { 
+			string postedData = postCollection[postDataKey + "_m"];
+			if (postedData+string.Empty != string.Empty) { 
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				mapperData = HttpUtility.UrlDecode(mapperData,System.Text.Encoding.UTF8);
+				postedData = HttpUtility.UrlDecode(postedData,System.Text.Encoding.UTF8);
 				try { 
-					doc.LoadXml(mapperData);
+					doc.LoadXml(postedData);
 				}catch (Exception ex) { 
-					throw new Exception("_m's data:" + mapperData,ex);
+					throw new Exception("_m's data:" + postedData,ex);
 				}
 			
 				originalRowsXml = doc.DocumentElement;
 			}			
 			#endregion
 			#region SelectData
-			mapperData = postCollection[postDataKey + "_s"];
-			if (mapperData != string.Empty && mapperData != null) {
+			postedData = postCollection[postDataKey + "_s"];
+			if (postedData != string.Empty && postedData != null) {
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				mapperData = HttpUtility.UrlDecode(mapperData,System.Text.Encoding.UTF8);
+				postedData = HttpUtility.UrlDecode(postedData,System.Text.Encoding.UTF8);
 				try { 
-					doc.LoadXml(mapperData);
+					doc.LoadXml(postedData);
 				} catch (Exception ex ) { 
-					throw new Exception("_s's data:" + mapperData,ex);
+					throw new Exception("_s's data:" + postedData,ex);
 				}
 				clientSelected = doc.DocumentElement.ChildNodes;
 			}
 			#endregion
 			#region data
-			mapperData = postCollection[postDataKey + "_d"];
-			if (mapperData != string.Empty && mapperData != null) {
+			postedData = postCollection[postDataKey + "_d"];
+			if (postedData != string.Empty && postedData != null) {
 				XmlDocument doc = new XmlDocument();
 				doc.XmlResolver = null;
-				mapperData = HttpUtility.UrlDecode(mapperData,System.Text.Encoding.UTF8);
-				ClientDataParsingEventArgs e = new ClientDataParsingEventArgs(mapperData);
+				postedData = HttpUtility.UrlDecode(postedData,System.Text.Encoding.UTF8);
+				ClientDataParsingEventArgs e = new ClientDataParsingEventArgs(postedData);
 				
 				OnClientDataParsing(e);
-				mapperData = e.ClientData;
-				if (mapperData != string.Empty && mapperData != null ) { 
+				postedData = e.ClientData;
+				if (postedData != string.Empty && postedData != null ) { 
 					//<data />
 					bool availXml =true;
-					if (mapperData.StartsWith("<data>")) {
-						if (!mapperData.EndsWith("</data>")) {
+					if (postedData.StartsWith("<data>")) {
+						if (!postedData.EndsWith("</data>")) {
 							availXml=false;
 						}
 					}
 					if (availXml ) {
 						try { 
-							doc.LoadXml(mapperData);
+							doc.LoadXml(postedData);
 						} catch (Exception ex ) { 
-							throw new Exception("_d's data:" + mapperData,ex);
+							throw new Exception("_d's data:" + postedData,ex);
 						}
 					}
 
@@ -614,10 +614,10 @@ namespace ObneLin.UI.WebControls
 			#endregion
 			#region columTreeView
 			if (ColumnMovable || ColumnSizeable) { 
-				mapperData = postCollection[postDataKey];
-				if (mapperData != string.Empty && mapperData != null) { 
-					mapperData = HttpUtility.UrlDecode(mapperData, System.Text.Encoding.UTF8);
-					ParseClientDragDrop(mapperData);
+				postedData = postCollection[postDataKey];
+				if (postedData != string.Empty && postedData != null) { 
+					postedData = HttpUtility.UrlDecode(postedData, System.Text.Encoding.UTF8);
+					ParseClientDragDrop(postedData);
 				}
 			}
 			#endregion
