@@ -367,15 +367,15 @@ namespace ObneLin.UI.WebControls
 		/// PagedDataSource Object를 Create(Paging 정보를 가짐)
 		/// </summary>
 		private PagedDataSource CreatePagedDataSource() { 
-			PagedDataSource Source = new PagedDataSource();
-			Source.CurrentPageIndex = CurrentPageIndex;
-			Source.PageSize = PageSize;
-			Source.AllowPaging = AllowPaging;
-			Source.AllowCustomPaging = AllowCustomPaging;
-			Source.VirtualCount= VirtualItemCount;
+			PagedDataSource source = new PagedDataSource();
+			source.CurrentPageIndex = CurrentPageIndex;
+			source.PageSize = PageSize;
+			source.AllowPaging = AllowPaging;
+			source.AllowCustomPaging = AllowCustomPaging;
+			source.VirtualCount= VirtualItemCount;
 			
-			Source.SmartCreated = smartCreated;
-			return Source;
+			source.SmartCreated = smartCreated;
+			return source;
 		}
 
 
@@ -383,12 +383,12 @@ namespace ObneLin.UI.WebControls
 		private DataRow FindRow(XmlElement ele, DataTable t, string[] dataKeyFields) { 
 			DataRow row=null;
 			if (dataKeyFields != null) {
-				string k = "";
+				string filter = "";
 				foreach ( string df in dataKeyFields) {
-					if (k.Length != 0) k += " AND ";
-					k +="(" + df+ "='" + ele.GetAttribute(df).Replace("'", "''") + "') ";
+					if (filter.Length != 0) filter += " AND ";
+					filter +="(" + df+ "='" + ele.GetAttribute(df).Replace("'", "''") + "') ";
 				}
-				DataRow[] rows = t.Select(k);
+				DataRow[] rows = t.Select(filter);
 				row = rows.Length > 0 ? rows[0] : null;
 			} else {
 				int rowNo = int.Parse(ele.GetAttribute("rowNo"));
@@ -408,9 +408,9 @@ namespace ObneLin.UI.WebControls
 			foreach ( XmlElement el in ndList ) {
 
 				DataRow row = FindRow(el,dt,dataKeyFields);
-				string st = el.GetAttribute("RowState");
+				string rowState = el.GetAttribute("RowState");
 
-				switch (st) { 
+				switch (rowState) { 
 					case "Deleted":
 						if (row != null) row.Delete();
 						break;
